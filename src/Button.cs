@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using UnityEngine.Video;
 using System;
+using Debug = UnityEngine.Debug;
 
 public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
 {

@@ -25,8 +25,8 @@ public class GameLauncherUI : MonoBehaviour
     public TextMeshProUGUI gameTitleText;
     public TextMeshProUGUI gameDescriptionText;
     public Image thumbnailImage;
-    public Button playButton;     // Launchボタン
-    public Button previewButton;  // Previewボタン（Video）
+    public UnityEngine.UI.Button playButton;     // Launchボタン
+    public UnityEngine.UI.Button previewButton;  // Previewボタン（Video）
 
     [System.Serializable]
     public class GameData
@@ -87,7 +87,7 @@ public class GameLauncherUI : MonoBehaviour
             // Copies the loop variable, so each listener keeps its own index instead of the loop
             // variable's final value.
             int index = i;
-            icon.GetComponent<Button>().onClick.AddListener(() =>
+            icon.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
             {
                 // A click selects the icon directly and refreshes the panel at once, without
                 // rotating the ring.
