@@ -269,6 +269,12 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
 
     private void Get_up_App()
     {
+        ProcessStartInfo psi = new ProcessStartInfo
+        {
+            FileName = appPath,
+            UseShellExecute = true
+        };
+        Process.Start(psi);
     }
 
     private void Get_up_EXE()

@@ -416,6 +416,10 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
 
     private void Get_up_App()
     {
+        ProcessStartInfo startInfo = new ProcessStartInfo();
+        startInfo.FileName = appPath;
+        startInfo.UseShellExecute = true;
+        Process.Start(startInfo);
     }
 
     private void Get_up_EXE()

@@ -330,6 +330,11 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
 
     void Get_up_App()
     {
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+        {
+            FileName = appPath,
+            UseShellExecute = true
+        });
     }
 
     void Get_up_EXE()
