@@ -142,10 +142,9 @@ public class GameLauncherUI : MonoBehaviour
             else
                 rt.anchoredPosition = pos;
 
-            // Maps ring slots to games relative to the selection. With 8 icons and selectedIndex
-            // 2, slot 2 shows game 0 and slot 1 shows game 7.
-            int gameIndex = (i - selectedIndex + iconCount) % iconCount;
-            iconInstances[i].GetComponent<Image>().sprite = games[gameIndex].icon;
+            // Slot i shows game i, the game that selecting it puts in the panel and launches, so
+            // the ring carries the icons round as it turns.
+            iconInstances[i].GetComponent<Image>().sprite = games[i].icon;
 
             // The slot at selectedIndex is drawn at 1.2 scale; every other slot eases back to 1.
             Vector3 targetScale = (i == selectedIndex) ? Vector3.one * 1.2f : Vector3.one;
@@ -169,7 +168,7 @@ public class GameLauncherUI : MonoBehaviour
 
     void UpdateGameDetail(bool animated)
     {
-        // The panel reads games[selectedIndex] directly, not the slot mapping used for the icons.
+        // The panel shows games[selectedIndex], the game whose icon is enlarged.
         GameData g = games[selectedIndex];
 
         if (animated)
