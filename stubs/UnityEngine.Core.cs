@@ -300,12 +300,12 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != stop; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && Serialized(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serialized(f.FieldType))
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static bool Serialized(Type t) => !typeof(Delegate).IsAssignableFrom(t) && (t.IsValueType || t == typeof(string)
-            || typeof(Object).IsAssignableFrom(t) || typeof(IList).IsAssignableFrom(t) || t.IsSerializable);
+            || typeof(Object).IsAssignableFrom(t) || typeof(IList).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false));
 
         static object CopyValue(object value, Dictionary<object, object> map)
         {
