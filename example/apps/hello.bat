@@ -1,0 +1,1 @@
+echo "hello.bat: the script runs."
