@@ -77,22 +77,23 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        readonly List<(IEnumerator routine, object wait)> routines = new List<(IEnumerator, object)>();
+        readonly List<(IEnumerator routine, object wait, int frame)> routines = new List<(IEnumerator, object, int)>();
 
         public void StartCoroutine(IEnumerator routine) => Advance(routine);
         public void StopAllCoroutines() => routines.Clear();
 
         void Advance(IEnumerator routine)
         {
-            if (Engine.Guard(() => routine.MoveNext()) == true) routines.Add((routine, routine.Current));
+            if (Engine.Guard(() => routine.MoveNext()) == true) routines.Add((routine, routine.Current, Engine.frame));
         }
 
-        // Resumes each coroutine whose wait is over: null waits one frame, a YieldInstruction its own time.
+        // Resumes each coroutine whose wait is over, from the frame after it yielded: null waits one
+        // frame, a YieldInstruction its own time.
         internal void Resume(float dt)
         {
             foreach (var r in routines.ToArray())
             {
-                if (r.wait is YieldInstruction y && !y.Done(dt)) continue;
+                if (r.frame == Engine.frame || r.wait is YieldInstruction y && !y.Done(dt)) continue;
                 routines.Remove(r);
                 Advance(r.routine);
             }
@@ -191,6 +192,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static int frame;
 
         internal static Component Attach(GameObject go, Component c)
         {
@@ -231,6 +233,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Time.deltaTime = dt;
+            frame++;
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour b = behaviours[i];
