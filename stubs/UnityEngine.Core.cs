@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public virtual string name { get; set; }
+        public string name { get; set; }
 
         public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Clone(original, parent);
         public static void Destroy(GameObject obj) => Engine.Destroy(obj);
@@ -68,7 +68,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
 
