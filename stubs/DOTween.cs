@@ -88,7 +88,6 @@ namespace DG.Tweening
         }
 
         internal static void Kill(object target) => tweens.ForEach(t => t.finished |= ReferenceEquals(t.target, target));
-        internal static void Clear() => tweens.Clear();
     }
 
     public static class TweenSettingsExtensions
