@@ -72,6 +72,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
 
         rawImage.gameObject.SetActive(false);
         uiText.gameObject.SetActive(false);
+        uiText_2.gameObject.SetActive(false);
 
         if (!string.IsNullOrEmpty(videoFileName))
         {
@@ -186,12 +187,14 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
         uiText_2.gameObject.SetActive(true);
 
         rawImage.gameObject.SetActive(true);
-        _videoPlayer.Prepare();
+        if (_videoPlayer != null)
+            _videoPlayer.Prepare();
     }
 
     void HideAndStopVideo()
     {
-        _videoPlayer.Stop();
+        if (_videoPlayer != null)
+            _videoPlayer.Stop();
         rawImage.gameObject.SetActive(false);
         uiText.gameObject.SetActive(false);
         uiText_2.gameObject.SetActive(false);
@@ -200,7 +203,8 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
     void OnVideoPrepared(VideoPlayer vp)
     {
         rawImage.texture = vp.texture;
-        vp.Play();
+        if (isInRange)
+            vp.Play();
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -274,7 +278,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
             FileName = appPath,
             UseShellExecute = true
         };
-        Process.Start(psi);
+        Process.Start(psi)?.Dispose();
     }
 
     private void Get_up_EXE()
@@ -284,7 +288,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
             FileName = exePath,
             UseShellExecute = true
         };
-        Process.Start(psi);
+        Process.Start(psi)?.Dispose();
     }
 
     private void LaunchBAT()
@@ -295,7 +299,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
             Arguments = "/c \"\"" + (batPath ?? "").Replace("\"", "") + "\"\"",
             UseShellExecute = false
         };
-        Process.Start(psi);
+        Process.Start(psi)?.Dispose();
     }
 
     private void LaunchHTML()
@@ -305,7 +309,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
             FileName = htmlPath,
             UseShellExecute = true
         };
-        Process.Start(psi);
+        Process.Start(psi)?.Dispose();
     }
 
     private void LaunchReadMe()
@@ -317,7 +321,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
                 FileName = readmePath,
                 UseShellExecute = true
             };
-            Process.Start(psi);
+            Process.Start(psi)?.Dispose();
         }
         else
         {

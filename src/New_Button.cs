@@ -84,6 +84,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         // 初期化で非表示にしておく
         rawImage.gameObject.SetActive(false);
         uiText.gameObject.SetActive(false);
+        uiText_2.gameObject.SetActive(false);
 
         // VideoPlayerを取得または追加
         if (!string.IsNullOrEmpty(videoFileName))
@@ -311,12 +312,18 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         uiText_2.gameObject.SetActive(true);
 
         rawImage.gameObject.SetActive(true);
-        _videoPlayer.Prepare();
+        if (_videoPlayer != null)
+        {
+            _videoPlayer.Prepare();
+        }
     }
 
     private void HideAndStopVideo()
     {
-        _videoPlayer.Stop();
+        if (_videoPlayer != null)
+        {
+            _videoPlayer.Stop();
+        }
         rawImage.gameObject.SetActive(false);
         uiText.gameObject.SetActive(false);
         uiText_2.gameObject.SetActive(false);
@@ -325,7 +332,11 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
     private void OnVideoPrepared(VideoPlayer vp)
     {
         rawImage.texture = vp.texture;
-        vp.Play();
+        // 範囲内のときだけ再生する
+        if (isInRange)
+        {
+            vp.Play();
+        }
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -419,7 +430,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = appPath;
         startInfo.UseShellExecute = true;
-        Process.Start(startInfo);
+        Process.Start(startInfo)?.Dispose();
     }
 
     private void Get_up_EXE()
@@ -427,7 +438,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = exePath;
         startInfo.UseShellExecute = true;
-        Process.Start(startInfo);
+        Process.Start(startInfo)?.Dispose();
     }
 
     private void LaunchBAT()
@@ -442,7 +453,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         startInfo.FileName = "cmd.exe";
         startInfo.Arguments = $"/c \"{batPath}\"";
         startInfo.UseShellExecute = false;
-        Process.Start(startInfo);
+        Process.Start(startInfo)?.Dispose();
     }
 
     private void LaunchHTML()
@@ -450,7 +461,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = htmlPath;
         startInfo.UseShellExecute = true;
-        Process.Start(startInfo);
+        Process.Start(startInfo)?.Dispose();
     }
 
     private void LaunchReadMe()
@@ -461,7 +472,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = readmePath;
             startInfo.UseShellExecute = true;
-            Process.Start(startInfo);
+            Process.Start(startInfo)?.Dispose();
         }
         else
         {

@@ -88,6 +88,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
     {
         rawImage.gameObject.SetActive(false);
         uiText.gameObject.SetActive(false);
+        uiText_2.gameObject.SetActive(false);
        
 
         if (!string.IsNullOrEmpty(videoFileName))
@@ -108,8 +109,8 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
             // Removing before adding keeps OnVideoPrepared subscribed exactly once.
             _videoPlayer.prepareCompleted -= OnVideoPrepared;
             _videoPlayer.prepareCompleted += OnVideoPrepared;
-            // Preparation finishes asynchronously, and playback starts in OnVideoPrepared rather
-            // than here.
+            // Preparation finishes asynchronously, and playback starts in OnVideoPrepared, once the
+            // item is in range, rather than here.
             _videoPlayer.Prepare();
         }
         else
@@ -228,9 +229,12 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
     private void OnVideoPrepared(VideoPlayer vp)
     {
         // The player's texture only exists after preparation, so the RawImage is bound here rather
-        // than in Start.
+        // than in Start. Only an item in range plays, so hidden items stay silent.
         rawImage.texture = vp.texture;
-        vp.Play();
+        if (isInRange)
+        {
+            vp.Play();
+        }
     }
 
     /// <summary>
@@ -334,7 +338,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         {
             FileName = appPath,
             UseShellExecute = true
-        });
+        })?.Dispose();
     }
 
     void Get_up_EXE()
@@ -345,7 +349,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         {
             FileName = exePath,
             UseShellExecute = true
-        });
+        })?.Dispose();
     }
 
     private void LaunchBAT()
@@ -365,7 +369,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
             FileName = "cmd.exe",
             Arguments = "/c \"" + batPath + "\"",
             UseShellExecute = false
-        });
+        })?.Dispose();
     }
 
     private void LaunchHTML()
@@ -375,7 +379,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         {
             FileName = htmlPath,
             UseShellExecute = true
-        });
+        })?.Dispose();
     }
 
     private void LaunchReadMe()
@@ -387,7 +391,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
             {
                 FileName = readmePath,
                 UseShellExecute = true
-            });
+            })?.Dispose();
         }
         else
         {

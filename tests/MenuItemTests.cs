@@ -70,8 +70,13 @@ public class MenuItemTests : TestScene
     public void InRangeShowsTheTextsAndPlaysTheVideoAndLeavingHidesAndStopsIt(Type type)
     {
         Item(type);
+        itemObject.transform.position = new Vector3(1, 0, 0);
         Host.Frames(1);
         VideoPlayer player = itemObject.GetComponent<VideoPlayer>();
+        Assert.False(Host.Active(expText.gameObject) || player.isPlaying);
+
+        itemObject.transform.position = Vector3.zero;
+        Host.Frames(1);
         Assert.True(Host.Active(titleText.gameObject) && Host.Active(expText.gameObject) && Host.Active(videoImage.gameObject));
         Assert.Equal(("Title", "Exp"), (titleText.text, expText.text));
         Assert.True(player.isPlaying);
@@ -87,11 +92,17 @@ public class MenuItemTests : TestScene
     [InlineData(typeof(Button), "動画ファイル名が設定されていません。")]
     [InlineData(typeof(New_Button), "動画ファイルのフルパスが設定されていません。")]
     [InlineData(typeof(test_button), "動画ファイル名が設定されていません。")]
-    public void AnEmptyVideoFileNameWarns(Type type, string warning)
+    public void AnEmptyVideoFileNameWarnsAndTheTextsStillShowAndHide(Type type, string warning)
     {
         Item(type, video: "");
         Host.Frames(1);
         Assert.Contains("[Warning] " + warning, Host.Log);
+        Assert.True(Host.Active(titleText.gameObject));
+
+        itemObject.transform.position = new Vector3(1, 0, 0);
+        Host.Frames(1);
+        Assert.False(Host.Active(titleText.gameObject) || Host.Active(expText.gameObject));
+        Assert.DoesNotContain(Host.Log, line => line.StartsWith("[Error]"));
     }
 
     [Theory]
