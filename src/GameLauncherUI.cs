@@ -47,6 +47,9 @@ public class GameLauncherUI : MonoBehaviour
     /// Ring rotation in degrees; UpdateIconPositions adds it to every icon's base angle.
     /// </summary>
     private float currentAngle = 0f;
+    // The running turn's target angle and tween; a key pressed mid-turn steps on from this target.
+    private float targetAngle = 0f;
+    private Tween rotateTween;
 
     void Start()
     {
@@ -89,9 +92,10 @@ public class GameLauncherUI : MonoBehaviour
             int index = i;
             icon.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
             {
-                // A click selects the icon directly and refreshes the panel at once, without
-                // rotating the ring.
+                // A click selects the icon directly, re-lays out the ring so that it is the enlarged
+                // one, and refreshes the panel at once, without rotating the ring.
                 selectedIndex = index;
+                UpdateIconPositions(false);
                 AnimateClick(icon.transform);
                 UpdateGameDetail(true);
                 LaunchGame();
@@ -110,10 +114,15 @@ public class GameLauncherUI : MonoBehaviour
         selectedIndex = (selectedIndex + direction + iconCount) % iconCount;
         float anglePerIcon = 360f / iconCount;
         // With 8 icons each step is 45°. Moving right from 0° targets -45°, so the ring turns
-        // opposite to the selection direction.
-        float targetAngle = currentAngle - direction * anglePerIcon;
+        // opposite to the selection direction. The step is taken from the previous target, not the
+        // mid-tween angle, and a turn still running is killed, so the ring stays on its icon grid.
+        targetAngle -= direction * anglePerIcon;
+        if (rotateTween != null && rotateTween.IsActive())
+        {
+            rotateTween.Kill();
+        }
 
-        DOTween.To(() => currentAngle, x =>
+        rotateTween = DOTween.To(() => currentAngle, x =>
         {
             currentAngle = x;
             UpdateIconPositions(true);

@@ -72,10 +72,10 @@ public class Ring : MonoBehaviour {
     void Update() {
         // 追加：左右キーで配置回転
         if (Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.UpArrow)) {
-            RotateCircle(18f);
+            RotateCircle(360f / count);
             Input_count--;
         } else if (Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.DownArrow)) {
-            RotateCircle(-18f);
+            RotateCircle(-360f / count);
             Input_count++;
         }
         Input_count %= count;

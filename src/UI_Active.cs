@@ -20,6 +20,10 @@ public class UI_Active : MonoBehaviour {
         if (Image_number == Ring.Input_count) {
             Show_up();
         }
+        else {
+            imageObject.gameObject.SetActive(false);
+            videoObject.gameObject.SetActive(false);
+        }
     }
 
     void Show_up() {

@@ -44,16 +44,16 @@ public class RingTests : TestScene
     }
 
     [Fact]
-    public void RingKeysTurnIt18DegreesAndMoveInputCountWhichWraps()
+    public void RingKeysTurnItOneItemAndMoveInputCountWhichWraps()
     {
         Ring();
         Turn(KeyCode.RightArrow);
-        AssertNear(OnCircle(-18), ring.GetChild(0).position);
+        AssertNear(OnCircle(-45), ring.GetChild(0).position);
         Assert.Equal(1, global::Ring.Input_count);
 
         Turn(KeyCode.LeftArrow);
         Turn(KeyCode.UpArrow);
-        AssertNear(OnCircle(18), ring.GetChild(0).position);
+        AssertNear(OnCircle(45), ring.GetChild(0).position);
         Assert.Equal(7, global::Ring.Input_count);
 
         Turn(KeyCode.DownArrow);
@@ -85,6 +85,9 @@ public class RingTests : TestScene
 
         Turn(KeyCode.RightArrow);
         Assert.True(Host.Active(ui.imageObject.gameObject) && Host.Active(ui.videoObject.gameObject));
+
+        Turn(KeyCode.RightArrow);
+        Assert.False(Host.Active(ui.imageObject.gameObject) || Host.Active(ui.videoObject.gameObject));
     }
 
     [Fact]
@@ -132,7 +135,8 @@ public class RingTests : TestScene
     public void GameLauncherTurnsToTheSelectedGameWithItsIconEnlargedInFrontAndWraps()
     {
         Launcher();
-        Turn(KeyCode.RightArrow);
+        Host.Press(KeyCode.RightArrow);
+        Host.Frames(5);
         Turn(KeyCode.RightArrow);
         Assert.Equal(("G2", "D2"), (launcher.gameTitleText.text, launcher.gameDescriptionText.text));
         Assert.Same(launcher.games[2].thumbnail, launcher.thumbnailImage.sprite);
