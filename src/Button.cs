@@ -252,8 +252,8 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
 
         switch (launchType)
         {
-            case 1: Get_up_App(); break;
-            case 2: Get_up_EXE(); break;
+            case 1: LaunchApp(); break;
+            case 2: LaunchEXE(); break;
             case 3: LaunchBAT(); break;
             case 4: LaunchHTML(); break;
         }
@@ -271,7 +271,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
         _canvasGroup.DOFade(1.0f, 0.24f).SetEase(Ease.OutCubic);
     }
 
-    private void Get_up_App()
+    private void LaunchApp()
     {
         ProcessStartInfo psi = new ProcessStartInfo
         {
@@ -281,7 +281,7 @@ public class Button : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, 
         Process.Start(psi)?.Dispose();
     }
 
-    private void Get_up_EXE()
+    private void LaunchEXE()
     {
         ProcessStartInfo psi = new ProcessStartInfo
         {

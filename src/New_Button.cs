@@ -398,8 +398,8 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         // バインドされているファイルを起動
         switch (launchType)
         {
-            case 1: Get_up_App(); break;
-            case 2: Get_up_EXE(); break;
+            case 1: LaunchApp(); break;
+            case 2: LaunchEXE(); break;
             case 3: LaunchBAT(); break;
             case 4: LaunchHTML(); break;
         }
@@ -425,7 +425,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         _canvasGroup.DOFade(1f, 0.24f).SetEase(Ease.OutBack);
     }
 
-    private void Get_up_App()
+    private void LaunchApp()
     {
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = appPath;
@@ -433,7 +433,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         Process.Start(startInfo)?.Dispose();
     }
 
-    private void Get_up_EXE()
+    private void LaunchEXE()
     {
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = exePath;

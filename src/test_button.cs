@@ -304,10 +304,10 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         // アプリケーションの起動
         switch (launchType) {
             case 1:
-                Get_up_App();
+                LaunchApp();
                 break;
             case 2:
-                Get_up_EXE();
+                LaunchEXE();
                 break;
             case 3:
                 LaunchBAT();
@@ -332,7 +332,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         _canvasGroup.DOFade(1f, 0.24f).SetEase(Ease.OutCubic);
     }
 
-    void Get_up_App()
+    void LaunchApp()
     {
         System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
         {
@@ -341,7 +341,7 @@ public class test_button : MonoBehaviour, IPointerClickHandler, IPointerDownHand
         })?.Dispose();
     }
 
-    void Get_up_EXE()
+    void LaunchEXE()
     {
         // With shell execution the operating system opens the path, starting an executable
         // directly or any other file with its associated program.
