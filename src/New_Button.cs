@@ -373,8 +373,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
             PlayerPrefs.Save();
 
             // ログファイルに追記
-            string persistentPath = Application.persistentDataPath;
-            string logFilePath = Path.Combine(persistentPath, "ButtonPressLog.txt");
+            string logFilePath = Path.Combine(Application.persistentDataPath, "ButtonPressLog.txt");
             string logEntry = $"{DateTime.Now}: {title} pressed {newCount} times\n";
             File.AppendAllText(logFilePath, logEntry);
         }

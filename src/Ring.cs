@@ -99,22 +99,19 @@ public class Ring : MonoBehaviour {
     }
 
     void UpdatePositions() {
-        // baseRadiusを常に使用
-        float baseRadiusToUse = baseRadius;
-
         // ターゲット位置の決定（指定座標がなければ画面中央上）
-        Vector3 targetPos = (focusTarget != null) ? focusTarget.position : new Vector3(0, baseRadiusToUse, 0);
+        Vector3 targetPos = (focusTarget != null) ? focusTarget.position : new Vector3(0, baseRadius, 0);
 
         for (int i = 0; i < count; i++) {
             float angle = (i * Mathf.PI * 2f / count) + (currentAngle * Mathf.Deg2Rad);
-            float x = Mathf.Cos(angle) * baseRadiusToUse;
-            float y = Mathf.Sin(angle) * baseRadiusToUse;
+            float x = Mathf.Cos(angle) * baseRadius;
+            float y = Mathf.Sin(angle) * baseRadius;
 
             placedObjects[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
 
             // 距離とスケール係数計算
             float distance = Vector3.Distance(placedObjects[i].transform.position, targetPos);
-            float t = Mathf.InverseLerp(baseRadiusToUse * 2f, 0f, distance);
+            float t = Mathf.InverseLerp(baseRadius * 2f, 0f, distance);
             float scaleFactor = Mathf.Lerp(minScale, maxScale, t);
 
             placedObjects[i].transform.localScale = Vector3.one * scaleFactor;
@@ -134,13 +131,13 @@ public class Ring : MonoBehaviour {
 
         // スクロールバーによる角度を計算し回転に反映
         float anglePerStep = 360f / count;
-        float stepDiff = newIndex - Mathf.RoundToInt(lastScrollbarValue * (count - 1));
+        int stepDiff = newIndex - Mathf.RoundToInt(lastScrollbarValue * (count - 1));
         if (stepDiff != 0) {
             // 指定のステップ数だけ回転するアニメーションを実行
             RotateCircle(-anglePerStep * stepDiff);
 
             // インデックスをステップ分更新
-            Input_count = (Input_count + (int)stepDiff) % count;
+            Input_count = (Input_count + stepDiff) % count;
             if (Input_count < 0) Input_count += count;
         }
 
