@@ -404,7 +404,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         }
     }
 
-    // 追加：ボタンが押されたらスケールを小さくする（押し込み感）
+    // ボタンが押されたらスケールを小さくする（押し込み感）
     public void OnPointerDown(PointerEventData eventData)
     {
         // 押している間は縮める
@@ -414,7 +414,7 @@ public class New_Button : MonoBehaviour, IPointerClickHandler, IPointerUpHandler
         _canvasGroup.DOFade(0.8f, 0.24f).SetEase(Ease.OutBack);
     }
 
-    // 追加：ボタンが離されたら元に戻す
+    // ボタンが離されたら元に戻す
     public void OnPointerUp(PointerEventData eventData)
     {
         // 離したら元のサイズに戻す

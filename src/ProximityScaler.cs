@@ -18,7 +18,7 @@ public class ProximityScaler : MonoBehaviour
 
     void Update()
     {
-        // 追加：左右キーで配置回転
+        // 左右キーで配置回転
         if (Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.UpArrow))
         {
             currentIndex--;
@@ -47,7 +47,7 @@ public class ProximityScaler : MonoBehaviour
                 ? maxScaleObject.localScale
                 : minScaleObject.localScale;
 
-            // 追加：指定オブジェクトスケールへ変更
+            // 指定オブジェクトスケールへ変更
             obj.transform.DOScale(targetScale, duration).SetEase(easeType);
         }
     }

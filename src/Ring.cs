@@ -35,12 +35,12 @@ public class Ring : MonoBehaviour {
     private GameObject[] placedObjects;
     private float currentAngle = 0f;
 
-    // 追加：目標角度や現在のTween保持
+    // 目標角度や現在のTween保持
     private float targetAngle = 0f;
     private Tween currentTween;
 
 
-    public static int Input_count;   // ← 追加
+    public static int Input_count;
 
     void Start() {
         rectTransform = GetComponent<RectTransform>();
@@ -58,7 +58,7 @@ public class Ring : MonoBehaviour {
         }
         UpdatePositions();
 
-        // 追加：Scrollbar のイベント登録と初期値設定
+        // Scrollbar のイベント登録と初期値設定
         if (rotationScrollbar != null) {
             lastScrollbarValue = rotationScrollbar.value;
             if (rotationScrollbar.numberOfSteps != count)
@@ -70,7 +70,7 @@ public class Ring : MonoBehaviour {
     }
 
     void Update() {
-        // 追加：左右キーで配置回転
+        // 左右キーで配置回転
         if (Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.UpArrow)) {
             RotateCircle(360f / count);
             Input_count--;
@@ -118,7 +118,7 @@ public class Ring : MonoBehaviour {
         }
     }
 
-    // 追加：スクロールバーのイベントハンドラ
+    // スクロールバーのイベントハンドラ
     void OnScrollbarValueChanged(float newValue) {
         // 値をステップのいずれかの位置にスナップさせる
         int newIndex = Mathf.RoundToInt(newValue * (count - 1));
